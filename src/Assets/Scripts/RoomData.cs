@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RoomData : MonoBehaviour
+{
+    public bool[] openings = new bool[4];
+}

@@ -1,0 +1,121 @@
+using UnityEngine;
+
+public class BladeDamage : MonoBehaviour
+{
+    public float attackDamage;
+    public float attackSpeed;
+    public float playerSpeed;
+    public float length;
+}
+
+public class ConstructWeapon : MonoBehaviour
+{
+    MaterialHolder materialHolder;
+    [SerializeField] GameObject statsWindow;
+    [SerializeField] GameObject hitbox;
+    GameObject blade;
+    public GameObject handle;
+    readonly int[] weights = new int[] { 30, 25, 20, 10 }; // (spear, broadsword, halberd, greatsword)
+    float length;
+    public bool isHeld;
+    public int chosenHilt;
+
+    int GetWeightedRandom(int[] weights)
+    {
+        int totalWeight = 0;
+        foreach (int weight in weights)
+        {
+            totalWeight += weight;
+        }
+
+        int random = Random.Range(0, totalWeight);
+
+        int cumulativeWeight = 0;
+        for (int i = 0; i < weights.Length; i++)
+        {
+            cumulativeWeight += weights[i];
+            if (random < cumulativeWeight)
+            {
+                return i;
+            }
+        }
+
+        return 0;
+    }
+
+    void Start()
+    {
+        BoxCollider2D hitboxCollider = hitbox.GetComponent<BoxCollider2D>();
+        materialHolder = GameObject.Find("RoomManager").GetComponent<MaterialHolder>();
+
+        int _hiltIndex = GetWeightedRandom(weights);
+        handle = Instantiate(materialHolder.handleObjects[_hiltIndex].prefab, transform.position, Quaternion.identity);
+        int rand1;
+        switch (_hiltIndex)
+        {
+            case 0: // Spear
+                rand1 = Random.Range(0, materialHolder.lHiltObjects.Count);
+                blade = Instantiate(materialHolder.lHiltObjects[rand1], transform.position, Quaternion.identity);
+                handle.transform.position += new Vector3(materialHolder.handleObjects[0].xOffset, materialHolder.handleObjects[0].yOffset, 0);
+                blade.transform.position += new Vector3(materialHolder.handleObjects[0].xOffset, materialHolder.handleObjects[0].yOffset, 0);
+                BladeDamage lvb = blade.GetComponent<BladeDamage>();
+                length = 0.75f + lvb.length;
+                break;
+
+            case 1: // Broadsword
+                rand1 = Random.Range(0, materialHolder.sHiltObjects.Count);
+                blade = Instantiate(materialHolder.sHiltObjects[rand1], transform.position, Quaternion.identity);
+                handle.transform.position += new Vector3(materialHolder.handleObjects[1].xOffset, materialHolder.handleObjects[1].yOffset, 0);
+                blade.transform.position += new Vector3(materialHolder.handleObjects[1].xOffset, materialHolder.handleObjects[1].yOffset, 0);
+                BladeDamage lbb = blade.GetComponent<BladeDamage>();
+                length = 0.49f + lbb.length;
+                break;
+
+            case 2: // Halberd
+                rand1 = Random.Range(0, materialHolder.lShaftObjects.Count);
+                blade = Instantiate(materialHolder.lShaftObjects[rand1], transform.position, Quaternion.identity);
+                handle.transform.position += new Vector3(materialHolder.handleObjects[2].xOffset, materialHolder.handleObjects[2].yOffset, 0);
+                blade.transform.position += new Vector3(materialHolder.handleObjects[2].xOffset, materialHolder.handleObjects[2].yOffset, 0);
+                BladeDamage lbl = blade.GetComponent<BladeDamage>();
+                length = 2.04f + lbl.length;
+                break;
+
+            case 3: // Greatsword
+                rand1 = Random.Range(0, materialHolder.sShaftObjects.Count);
+                blade = Instantiate(materialHolder.sShaftObjects[rand1], transform.position, Quaternion.identity);
+                handle.transform.position += new Vector3(materialHolder.handleObjects[3].xOffset, materialHolder.handleObjects[3].yOffset, 0);
+                blade.transform.position += new Vector3(materialHolder.handleObjects[3].xOffset, materialHolder.handleObjects[3].yOffset, 0);
+                BladeDamage lbs = blade.GetComponent<BladeDamage>();
+                length = 1.37f + lbs.length;
+                break;
+        }
+
+        hitboxCollider.size = new Vector2(length + 0.5f, 0.4f);
+        hitboxCollider.offset = new Vector2(length/2f - 0.5f, 0);
+
+        handle.transform.parent = transform;
+        blade.transform.parent = transform;
+        handle.GetComponentInChildren<MaterialChooser>().Run();
+        blade.GetComponent<MaterialChooser>().Run();
+        blade.GetComponent<WeaponDamage>().Run();
+
+        gameObject.SetActive(false);
+        gameObject.SetActive(true);
+    }
+
+    void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.CompareTag("Player") && !isHeld)
+        {
+            statsWindow.SetActive(true);
+        }
+    }
+
+    void OnTriggerExit2D(Collider2D other)
+    {
+        if (other.CompareTag("Player"))
+        {
+            statsWindow.SetActive(false);
+        }
+    }
+}
