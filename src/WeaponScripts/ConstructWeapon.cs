@@ -49,6 +49,7 @@ public class ConstructWeapon : MonoBehaviour
         materialHolder = GameObject.Find("RoomManager").GetComponent<MaterialHolder>();
 
         int _hiltIndex = GetWeightedRandom(weights);
+        chosenHilt = _hiltIndex;
         handle = Instantiate(materialHolder.handleObjects[_hiltIndex].prefab, transform.position, Quaternion.identity);
         int rand1;
         switch (_hiltIndex)

@@ -1,0 +1,17 @@
+using UnityEngine.InputSystem;
+
+public class InputSystem_Actions
+{
+    public PlayerActions Player { get; } = new PlayerActions();
+
+    public class PlayerActions
+    {
+        public InputAction Move { get; } = new InputAction("Move");
+        public InputAction Attack { get; } = new InputAction("Attack");
+        public InputAction Interact { get; } = new InputAction("Interact");
+        public InputAction Escape { get; } = new InputAction("Escape");
+        public InputAction DisableMouse { get; } = new InputAction("DisableMouse");
+        public InputAction Dodge { get; } = new InputAction("Dodge");
+        public InputAction FPSToggle { get; } = new InputAction("FPSToggle");
+    }
+}
