@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -374,7 +375,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (type.IsClass && (type.Attributes & TypeAttributes.Serializable) != 0 && type.Assembly == typeof(Host).Assembly)
+            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly == typeof(Host).Assembly)
             {
                 object copy = memberwiseClone.Invoke(value, null);
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
