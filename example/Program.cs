@@ -209,7 +209,7 @@ public static class Example
         GameObject[] rooms = Enumerable.Range(1, 15).Select(mask => Room(mask, true, ghost)).ToArray();
         Set(ghostRoom, "EndRooms", rooms);
         Set(ghostRoom, "Rooms", rooms.Where(r => r.GetComponent<RoomData>().openings.Count(o => o) > 1).ToArray());
-        Set(ghostRoom, "Hallways", Enumerable.Range(1, 15).Select(mask => Room(mask, false, ghost)).ToArray());
+        Set(ghostRoom, "Hallways", Enumerable.Range(1, 15).Where(mask => (mask & mask - 1) != 0).Select(mask => Room(mask, false, ghost)).ToArray());
 
         GameObject camera = Make("GameCamera", null, 0f, 0f, "MainCamera");
         camera.transform.position = new Vector3(0f, 0f, -10f);

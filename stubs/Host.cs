@@ -75,6 +75,9 @@ namespace UnityEngine
             scenes.Clear();
             errors.Clear();
             InputAction.values.Clear();
+            InputAction.enabledActions.Clear();
+            Application.targetFrameRate = -1;
+            Screen.SetResolution(1920, 1080, true);
             Physics2D.contacts.Clear();
             activeScene = pendingScene = -1;
             quit = false;
@@ -106,7 +109,9 @@ namespace UnityEngine
                 Physics2D.Step(Time.fixedDeltaTime);
             }
             Time.deltaTime = frameDelta;
-            Dispatch("Start", false);
+            while (Dispatch("Start", false))
+            {
+            }
             Dispatch("Update", true);
             foreach (Routine r in routines.ToArray())
             {
@@ -123,16 +128,18 @@ namespace UnityEngine
             EndFrame();
         }
 
-        static void Dispatch(string message, bool started)
+        static bool Dispatch(string message, bool started)
         {
+            bool any = false;
             foreach (Component c in All<Component>())
             {
                 if (c.awoken && c.started == started && Enabled(c) && !c.gameObject.destroyed && c.gameObject.activeInHierarchy)
                 {
-                    c.started = true;
+                    c.started = any = true;
                     Send(c, message);
                 }
             }
+            return any;
         }
 
         static void EndFrame()

@@ -75,7 +75,7 @@ namespace UnityEngine.InputSystem
     public class InputAction
     {
         internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        static readonly List<InputAction> enabledActions = new List<InputAction>();
+        internal static readonly List<InputAction> enabledActions = new List<InputAction>();
         readonly string name;
 
         public InputAction(string name)
