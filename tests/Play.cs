@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,10 +22,21 @@ public static class Play
     public static RoomManager Dungeon(int seed = 1)
     {
         Start(seed);
+        return Enter();
+    }
+
+    public static RoomManager Enter()
+    {
         Example.Do("click Start");
         Assert.True(Until(() => GameObject.Find("RoomManager") != null));
+        Ghost = GameObject.Find("SpawnPoint").GetComponent<SpawnPoint>().ghostRoom;
+        return Ready();
+    }
+
+    public static RoomManager Ready()
+    {
         RoomManager manager = Get<RoomManager>("RoomManager");
-        Assert.True(Until(() => manager.loadPlayer && GameObject.Find("LoadingScreen").GetComponent<UnityEngine.UI.Image>().color.a == 0f, 60f));
+        Assert.True(Until(() => manager.loadPlayer && Get<Image>("LoadingScreen").color.a == 0f, 60f));
         return manager;
     }
 
@@ -38,7 +51,38 @@ public static class Play
 
     public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
+    public static T Field<T>(object target, string name)
+    {
+        return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+    }
+
     public static (int, int) Cell(Component c) => ((int)Math.Round(c.transform.position.x / 23f), (int)Math.Round(c.transform.position.y / 13f));
 
     public static List<T> All<T>() => Host.All<T>().ToList();
+
+    public static GameObject Ghost { get; private set; }
+
+    public static GameObject Cyrus => GameObject.Find("Cyrus");
+
+    // Stands Cyrus on the spot, as if he had walked there.
+    public static void Walk(Vector3 to)
+    {
+        Cyrus.transform.position = to;
+        Host.Wait(0.1f);
+    }
+
+    public static void TakeWeapon(ConstructWeapon weapon)
+    {
+        Walk(weapon.transform.position);
+        Example.Do("Interact");
+    }
+
+    public static RoomManager Descend()
+    {
+        NonSpawnerCollider stairs = All<NonSpawnerCollider>().First(n => n.name == "StaircaseRoom(Clone)");
+        Walk(stairs.transform.position);
+        Example.Do("Interact");
+        Assert.True(Until(() => !Get<RoomManager>("RoomManager").loadPlayer));
+        return Ready();
+    }
 }
