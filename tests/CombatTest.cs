@@ -82,7 +82,9 @@ public class CombatTest
         {
             Assert.Equal((enemy.name == "Vampire(Clone)" ? 7f : 10f) * scale, enemy.health);
         }
+        Assert.All(enemies, e => Assert.InRange(e.transform.position.x - spawner.transform.position.x, -7f, 7f));
         Assert.All(Play.All<VampireAI>(), v => Assert.Equal((Vector2)spawner.transform.position, v.roomCenter));
+        Assert.True(Play.All<RoomArtGenerator>().Single(r => Play.Cell(r) == Play.Cell(spawner)).transform.Find("RedTorch").gameObject.activeInHierarchy);
         enemies.Skip(1).ToList().ForEach(e => Object.Destroy(e.gameObject));
         Host.Wait(0.1f);
         Assert.True(gates.activeInHierarchy);
