@@ -209,7 +209,8 @@ public static class Example
         GameObject[] rooms = Enumerable.Range(1, 15).Select(mask => Room(mask, true, ghost)).ToArray();
         Set(ghostRoom, "EndRooms", rooms);
         Set(ghostRoom, "Rooms", rooms.Where(r => r.GetComponent<RoomData>().openings.Count(o => o) > 1).ToArray());
-        Set(ghostRoom, "Hallways", Enumerable.Range(1, 15).Where(mask => (mask & mask - 1) != 0).Select(mask => Room(mask, false, ghost)).ToArray());
+        // Hallways of every pattern, so that the filter never runs out; those that lead on are listed eight times, so that dead ends are rare.
+        Set(ghostRoom, "Hallways", Enumerable.Range(1, 15).SelectMany(mask => Enumerable.Repeat(Room(mask, false, ghost), (mask & mask - 1) != 0 ? 8 : 1)).ToArray());
 
         GameObject camera = Make("GameCamera", null, 0f, 0f, "MainCamera");
         camera.transform.position = new Vector3(0f, 0f, -10f);
