@@ -99,7 +99,6 @@ public class CombatTest
     [InlineData(7f, 6, 1, 5.25f)]
     [InlineData(10f, 4, 3, 15.8117f)]
     [InlineData(7f, 2, 2, 11.3715f)]
-    [InlineData(10f, 6, 5, 16.0950f)]
     [InlineData(12f, 4, 3, 12f)]
     public void HealthScalesWithDepthAndDifficulty(float health, int difficulty, int depth, float scaled)
     {

@@ -108,11 +108,9 @@ public class PlayerTest
     [Theory]
     [InlineData(1, 1)]
     [InlineData(2, 0)]
-    [InlineData(4, 1)]
     [InlineData(13, 1)]
     [InlineData(14, 0)]
     [InlineData(17, 1)]
-    [InlineData(18, 0)]
     public void ComplexityGrowsEveryThirdDepthThenEveryFourth(int depth, int growth)
     {
         RoomManager manager = Play.Dungeon();

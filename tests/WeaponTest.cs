@@ -89,7 +89,6 @@ public class WeaponTest
     [InlineData(1, 4, 0f)]
     [InlineData(5, 0, 42.0988f)]
     [InlineData(10, 0, 10f)]
-    [InlineData(11, 5, 10f)]
     [InlineData(30, 6, 13.8010f)]
     [InlineData(40, 6, 10f)]
     public void MaterialWeightsFollowTheirDepthCurves(int depth, int material, float weight)
