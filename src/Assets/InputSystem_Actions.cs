@@ -1,3 +1,4 @@
+// The game's input actions: in Unity this class is generated from the actions asset; here it is its plainest form.
 using UnityEngine.InputSystem;
 
 public class InputSystem_Actions
