@@ -54,7 +54,7 @@ namespace UnityEngine
             copy.name = original.name + "(Clone)";
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            Host.Awaken(copy);
+            Host.Awaken(Host.Subtree(copy));
             return copy;
         }
 
@@ -128,21 +128,22 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (GameObject g in value ? Host.Subtree(this).Where(g => g.activeInHierarchy).ToList() : wasActive)
+            if (!value)
+            {
+                Host.Disable(wasActive);
+                return;
+            }
+            foreach (GameObject g in Host.Subtree(this).Where(g => g.activeInHierarchy).ToList())
             {
                 foreach (Component c in g.components.ToArray())
                 {
-                    if (value && !c.awoken)
+                    if (!c.awoken)
                     {
                         Host.Awaken(c);
                     }
-                    else if (c.awoken && Host.Enabled(c))
+                    else if (Host.Enabled(c))
                     {
-                        Host.Send(c, value ? "OnEnable" : "OnDisable");
-                    }
-                    if (!value)
-                    {
-                        Host.StopCoroutines(c);
+                        Host.Send(c, "OnEnable");
                     }
                 }
             }

@@ -176,13 +176,7 @@ namespace UnityEngine
             loading = true;
             Call(scenes[index].build);
             loading = false;
-            foreach (GameObject g in objects.Skip(first).ToArray())
-            {
-                if (g.activeInHierarchy)
-                {
-                    g.components.ToList().ForEach(Awaken);
-                }
-            }
+            Awaken(objects.Skip(first).ToList());
         }
 
         static void Kill(GameObject root)
@@ -192,9 +186,16 @@ namespace UnityEngine
                 return;
             }
             List<GameObject> all = Subtree(root);
-            foreach (GameObject g in all.Where(g => g.activeInHierarchy).ToList())
+            Disable(all.Where(g => g.activeInHierarchy).ToList());
+            all.ForEach(g => g.destroyed = true);
+            root.transform.Attach(null);
+        }
+
+        internal static void Disable(List<GameObject> wasActive)
+        {
+            foreach (GameObject g in wasActive)
             {
-                foreach (Component c in g.components.Where(c => c.awoken))
+                foreach (Component c in g.components.Where(c => c.awoken).ToArray())
                 {
                     if (Enabled(c))
                     {
@@ -203,8 +204,6 @@ namespace UnityEngine
                     StopCoroutines(c);
                 }
             }
-            all.ForEach(g => g.destroyed = true);
-            root.transform.Attach(null);
         }
 
         internal static List<GameObject> Subtree(GameObject root)
@@ -219,9 +218,9 @@ namespace UnityEngine
 
         internal static bool Enabled(Component c) => !(c is Behaviour b) || b.enabled;
 
-        internal static void Awaken(GameObject root)
+        internal static void Awaken(List<GameObject> made)
         {
-            foreach (GameObject g in Subtree(root).Where(g => g.activeInHierarchy).ToList())
+            foreach (GameObject g in made.Where(g => g.activeInHierarchy).ToList())
             {
                 g.components.ToList().ForEach(Awaken);
             }
