@@ -56,7 +56,7 @@ public class DungeonTest
         Assert.NotNull(GameObject.Find("RedTorch"));
         Assert.Null(GameObject.Find("GreenTorch"));
 
-        Play.Walk(Play.All<NonSpawnerCollider>().Single(n => n.name == "StaircaseRoom(Clone)").transform.position);
+        Play.WalkInto("StaircaseRoom(Clone)");
         Host.Wait(0.1f);
         GameObject green = GameObject.Find("GreenTorch");
         Assert.NotNull(green);

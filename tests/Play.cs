@@ -71,6 +71,12 @@ public static class Play
         Host.Wait(0.1f);
     }
 
+    // Walks into the room (not the first one) that holds the named pedestal or staircase.
+    public static void WalkInto(string room)
+    {
+        Walk(All<NonSpawnerCollider>().Single(n => n.name == room && Cell(n) != (0, 0)).transform.position);
+    }
+
     public static void TakeWeapon(ConstructWeapon weapon)
     {
         Walk(weapon.transform.position);
@@ -79,8 +85,7 @@ public static class Play
 
     public static RoomManager Descend()
     {
-        NonSpawnerCollider stairs = All<NonSpawnerCollider>().First(n => n.name == "StaircaseRoom(Clone)");
-        Walk(stairs.transform.position);
+        WalkInto("StaircaseRoom(Clone)");
         Example.Do("Interact");
         Assert.True(Until(() => !Get<RoomManager>("RoomManager").loadPlayer));
         return Ready();

@@ -60,7 +60,7 @@ public class PlayerTest
         Play.Dungeon();
         Play.Descend();
         Play.Descend();
-        Play.Walk(Play.All<NonSpawnerCollider>().Find(n => n.name == "HealthPedestal(Clone)").transform.position);
+        Play.WalkInto("HealthPedestal(Clone)");
         PlayerHealth health = Play.Get<PlayerHealth>("Cyrus");
         health.health = 60f;
         Example.Do("Interact");
@@ -85,7 +85,7 @@ public class PlayerTest
     {
         RoomManager manager = Play.Dungeon();
         MaterialHolder holder = Play.Get<MaterialHolder>("RoomManager");
-        Play.Walk(Play.All<NonSpawnerCollider>().Find(n => n.name == "StaircaseRoom(Clone)").transform.position);
+        Play.WalkInto("StaircaseRoom(Clone)");
         Example.Do("Interact");
         Assert.InRange(Play.Get<Image>("LoadingScreen").color.a, 0.05f, 0.2f);
         Assert.True(Play.Until(() => GameObject.Find("Compiling") != null));

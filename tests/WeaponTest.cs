@@ -48,7 +48,7 @@ public class WeaponTest
         Assert.Equal(9f + stats.playerSpeed, player.moveSpeed);
         Assert.Equal(Mathf.Max(0.05f, 0.8f - stats.attackSpeed / 10), Play.Get<PlayerAttack>("Cyrus").totalDuration);
 
-        Play.Walk(Play.All<NonSpawnerCollider>().Single(n => n.name == "Pedestal(Clone)" && Play.Cell(n) != (0, 0)).transform.position);
+        Play.WalkInto("Pedestal(Clone)");
         ConstructWeapon spare = Play.All<ConstructWeapon>().Single(w => w != first);
         Play.TakeWeapon(spare);
         Assert.Same(spare.gameObject, player.activeWeapon);
@@ -111,7 +111,7 @@ public class WeaponTest
     {
         Play.Dungeon();
         Play.TakeWeapon(Play.All<ConstructWeapon>().Single());
-        Play.Walk(Play.All<NonSpawnerCollider>().Single(n => n.name == "Pedestal(Clone)" && Play.Cell(n) != (0, 0)).transform.position);
+        Play.WalkInto("Pedestal(Clone)");
         WeaponDamage held = Play.Cyrus.GetComponentInChildren<WeaponDamage>();
         WeaponDamage other = Play.All<WeaponDamage>().Single(w => w != held);
         other.attackDamage = held.attackDamage + better;
