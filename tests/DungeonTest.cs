@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -126,5 +127,29 @@ public class DungeonTest
                 Assert.Equal(neighbours[d] == 1, placed.openings[d]);
             }
         }
+    }
+
+    // A ghost room that its lists cannot fill: a hallway slot takes an end room that fits; a room slot with none steps aside.
+    [Fact]
+    public void GhostRoomThatNoPrefabFitsDoesNotStallGeneration()
+    {
+        RoomManager manager = Play.Dungeon();
+        GhostRoom prefab = Play.Ghost.GetComponent<GhostRoom>();
+        GameObject[] endRooms = Play.Field<GameObject[]>(prefab, "EndRooms");
+        GameObject[] hallways = Play.Field<GameObject[]>(prefab, "Hallways");
+        typeof(GhostRoom).GetField("Hallways", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab, hallways.Where(h => !h.GetComponent<RoomData>().openings[1]).ToArray());
+        Object.Instantiate(endRooms[7], new Vector3(102 * 23f, 100 * 13f), Quaternion.identity);
+        Object.Instantiate(endRooms[7], new Vector3(104 * 23f, 100 * 13f), Quaternion.identity);
+        Object.Instantiate(Play.Ghost, new Vector3(101 * 23f, 100 * 13f), Quaternion.identity);
+        Host.Wait(0.1f);
+        Assert.Equal(new[] { false, true, false, false }, Play.All<RoomData>().Single(r => Play.Cell(r) == (101, 100)).openings);
+
+        typeof(GhostRoom).GetField("EndRooms", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab, new[] { endRooms[0] });
+        Object.Instantiate(Play.Ghost, new Vector3(103 * 23f, 100 * 13f), Quaternion.identity).GetComponent<GhostRoom>().filterType = false;
+        manager.activeRoomPlacement = true;
+        Host.Wait(0.5f);
+        Assert.Empty(Host.errors);
+        Assert.Empty(Play.All<GhostRoom>());
+        Assert.False(manager.activeRoomPlacement);
     }
 }

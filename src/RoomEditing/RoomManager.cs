@@ -55,6 +55,10 @@ public class RoomManager : MonoBehaviour
                     spawnPoints.RemoveAt(i);
                 }
             }
+            if (spawnPoints.Count == 0)
+            {
+                return;
+            }
 
             activeRoomPlacement = true;
 

@@ -136,15 +136,3 @@ public class SingletonManager : MonoBehaviour
         roomManager.changePlacingRooms = false;
     }
 }
-
-public class MainMenuReset : MonoBehaviour
-{
-    void Awake()
-    {
-        Time.timeScale = 1.0f;
-        Destroy(GameObject.Find("RoomManager"));
-        Destroy(GameObject.Find("Cyrus"));
-        Destroy(GameObject.Find("GameCamera"));
-        Destroy(gameObject);
-    }
-}

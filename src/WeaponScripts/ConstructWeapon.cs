@@ -1,13 +1,5 @@
 using UnityEngine;
 
-public class BladeDamage : MonoBehaviour
-{
-    public float attackDamage;
-    public float attackSpeed;
-    public float playerSpeed;
-    public float length;
-}
-
 public class ConstructWeapon : MonoBehaviour
 {
     MaterialHolder materialHolder;

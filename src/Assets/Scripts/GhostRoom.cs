@@ -142,9 +142,17 @@ public class GhostRoom : MonoBehaviour
                 validRooms.Add(room);
             }
         }
-        GameObject endPrefab = validRooms[Random.Range(0, validRooms.Count)];
-        roomManager.currentRooms++;
-        PlaceRooms(endPrefab);
+        if (validRooms.Count > 0)
+        {
+            GameObject endPrefab = validRooms[Random.Range(0, validRooms.Count)];
+            roomManager.currentRooms++;
+            PlaceRooms(endPrefab);
+        }
+        else
+        {
+            roomManager.ResetActiveRoomPlacement();
+            Destroy(gameObject);
+        }
     }
     private void HallwayFilter()
     {
@@ -183,8 +191,15 @@ public class GhostRoom : MonoBehaviour
                 validRooms.RemoveAt(i);
             }
         }
-        GameObject hallwayPrefab = validRooms[Random.Range(0, validRooms.Count)];
-        PlaceRooms(hallwayPrefab);
+        if (validRooms.Count > 0)
+        {
+            GameObject hallwayPrefab = validRooms[Random.Range(0, validRooms.Count)];
+            PlaceRooms(hallwayPrefab);
+        }
+        else
+        {
+            EndFilter();
+        }
     }
 
     private void PlaceRooms(GameObject prefab)
