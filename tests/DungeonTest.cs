@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -137,14 +136,14 @@ public class DungeonTest
         GhostRoom prefab = Play.Ghost.GetComponent<GhostRoom>();
         GameObject[] endRooms = Play.Field<GameObject[]>(prefab, "EndRooms");
         GameObject[] hallways = Play.Field<GameObject[]>(prefab, "Hallways");
-        typeof(GhostRoom).GetField("Hallways", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab, hallways.Where(h => !h.GetComponent<RoomData>().openings[1]).ToArray());
+        Example.Set(prefab, "Hallways", hallways.Where(h => !h.GetComponent<RoomData>().openings[1]).ToArray());
         Object.Instantiate(endRooms[7], new Vector3(102 * 23f, 100 * 13f), Quaternion.identity);
         Object.Instantiate(endRooms[7], new Vector3(104 * 23f, 100 * 13f), Quaternion.identity);
         Object.Instantiate(Play.Ghost, new Vector3(101 * 23f, 100 * 13f), Quaternion.identity);
         Host.Wait(0.1f);
         Assert.Equal(new[] { false, true, false, false }, Play.All<RoomData>().Single(r => Play.Cell(r) == (101, 100)).openings);
 
-        typeof(GhostRoom).GetField("EndRooms", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab, new[] { endRooms[0] });
+        Example.Set(prefab, "EndRooms", new[] { endRooms[0] });
         Object.Instantiate(Play.Ghost, new Vector3(103 * 23f, 100 * 13f), Quaternion.identity).GetComponent<GhostRoom>().filterType = false;
         manager.activeRoomPlacement = true;
         Host.Wait(0.5f);
