@@ -144,7 +144,7 @@ public class RoomManager : MonoBehaviour
         activeRoomPlacement = false;
     }
 
-    public void ResetAcitveArtPlacement()
+    public void ResetActiveArtPlacement()
     {
         Invoke(nameof(ResetArtPlacement), 0.25f);
     }

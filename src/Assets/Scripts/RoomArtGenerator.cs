@@ -64,7 +64,7 @@ public class RoomArtGenerator : MonoBehaviour
     {
         int randomInt = Random.Range(0, roomManager.enemyRoomPrefabs.Count);
         Instantiate(roomManager.enemyRoomPrefabs[randomInt], transform.position, Quaternion.identity);
-        roomManager.ResetAcitveArtPlacement();
+        roomManager.ResetActiveArtPlacement();
     }
     IEnumerator SpawnTorches(bool isEnemyRoom, string color)
     {

@@ -84,7 +84,7 @@ public class EnemyHealth : MonoBehaviour
     {
         if(depth == 1) //For first level, only adjust for difficulty
         {
-            HealthDificultyAdjust(difficulty, depth);
+            HealthDifficultyAdjust(difficulty, depth);
             return;
         }
 
@@ -99,10 +99,10 @@ public class EnemyHealth : MonoBehaviour
             health = baseHealth * Mathf.Pow(1.14f, depth);
         }
 
-        HealthDificultyAdjust(difficulty, depth); //Adjust for Difficulty
+        HealthDifficultyAdjust(difficulty, depth); //Adjust for Difficulty
     }
 
-    private void HealthDificultyAdjust(int difficulty, int depth)
+    private void HealthDifficultyAdjust(int difficulty, int depth)
     {
         if(difficulty == 2) //Hard => Display as Normal to the player
         {
