@@ -40,46 +40,42 @@ public class ConstructWeapon : MonoBehaviour
         BoxCollider2D hitboxCollider = hitbox.GetComponent<BoxCollider2D>();
         materialHolder = GameObject.Find("RoomManager").GetComponent<MaterialHolder>();
 
-        int _hiltIndex = GetWeightedRandom(weights);
-        chosenHilt = _hiltIndex;
-        handle = Instantiate(materialHolder.handleObjects[_hiltIndex].prefab, transform.position, Quaternion.identity);
-        int rand1;
-        switch (_hiltIndex)
+        int hiltIndex = GetWeightedRandom(weights);
+        chosenHilt = hiltIndex;
+        handle = Instantiate(materialHolder.handleObjects[hiltIndex].prefab, transform.position, Quaternion.identity);
+        int bladeIndex;
+        switch (hiltIndex)
         {
             case 0: // Spear
-                rand1 = Random.Range(0, materialHolder.lHiltObjects.Count);
-                blade = Instantiate(materialHolder.lHiltObjects[rand1], transform.position, Quaternion.identity);
+                bladeIndex = Random.Range(0, materialHolder.lHiltObjects.Count);
+                blade = Instantiate(materialHolder.lHiltObjects[bladeIndex], transform.position, Quaternion.identity);
                 handle.transform.position += new Vector3(materialHolder.handleObjects[0].xOffset, materialHolder.handleObjects[0].yOffset, 0);
                 blade.transform.position += new Vector3(materialHolder.handleObjects[0].xOffset, materialHolder.handleObjects[0].yOffset, 0);
-                BladeDamage lvb = blade.GetComponent<BladeDamage>();
-                length = 0.75f + lvb.length;
+                length = 0.75f + blade.GetComponent<BladeDamage>().length;
                 break;
 
             case 1: // Broadsword
-                rand1 = Random.Range(0, materialHolder.sHiltObjects.Count);
-                blade = Instantiate(materialHolder.sHiltObjects[rand1], transform.position, Quaternion.identity);
+                bladeIndex = Random.Range(0, materialHolder.sHiltObjects.Count);
+                blade = Instantiate(materialHolder.sHiltObjects[bladeIndex], transform.position, Quaternion.identity);
                 handle.transform.position += new Vector3(materialHolder.handleObjects[1].xOffset, materialHolder.handleObjects[1].yOffset, 0);
                 blade.transform.position += new Vector3(materialHolder.handleObjects[1].xOffset, materialHolder.handleObjects[1].yOffset, 0);
-                BladeDamage lbb = blade.GetComponent<BladeDamage>();
-                length = 0.49f + lbb.length;
+                length = 0.49f + blade.GetComponent<BladeDamage>().length;
                 break;
 
             case 2: // Halberd
-                rand1 = Random.Range(0, materialHolder.lShaftObjects.Count);
-                blade = Instantiate(materialHolder.lShaftObjects[rand1], transform.position, Quaternion.identity);
+                bladeIndex = Random.Range(0, materialHolder.lShaftObjects.Count);
+                blade = Instantiate(materialHolder.lShaftObjects[bladeIndex], transform.position, Quaternion.identity);
                 handle.transform.position += new Vector3(materialHolder.handleObjects[2].xOffset, materialHolder.handleObjects[2].yOffset, 0);
                 blade.transform.position += new Vector3(materialHolder.handleObjects[2].xOffset, materialHolder.handleObjects[2].yOffset, 0);
-                BladeDamage lbl = blade.GetComponent<BladeDamage>();
-                length = 2.04f + lbl.length;
+                length = 2.04f + blade.GetComponent<BladeDamage>().length;
                 break;
 
             case 3: // Greatsword
-                rand1 = Random.Range(0, materialHolder.sShaftObjects.Count);
-                blade = Instantiate(materialHolder.sShaftObjects[rand1], transform.position, Quaternion.identity);
+                bladeIndex = Random.Range(0, materialHolder.sShaftObjects.Count);
+                blade = Instantiate(materialHolder.sShaftObjects[bladeIndex], transform.position, Quaternion.identity);
                 handle.transform.position += new Vector3(materialHolder.handleObjects[3].xOffset, materialHolder.handleObjects[3].yOffset, 0);
                 blade.transform.position += new Vector3(materialHolder.handleObjects[3].xOffset, materialHolder.handleObjects[3].yOffset, 0);
-                BladeDamage lbs = blade.GetComponent<BladeDamage>();
-                length = 1.37f + lbs.length;
+                length = 1.37f + blade.GetComponent<BladeDamage>().length;
                 break;
         }
 
