@@ -96,7 +96,7 @@ public class RoomManager : MonoBehaviour
                 activeArtPlacement = true;
 
                 RoomArtGenerator spawnArtGenerator = roomArtGenerators[0].GetComponent<RoomArtGenerator>();
-                MaterialHolder MH = gameObject.GetComponent<MaterialHolder>();
+                MaterialHolder materialHolder = gameObject.GetComponent<MaterialHolder>();
                 
                 if (!hasStartRoom)
                 {
@@ -115,7 +115,7 @@ public class RoomManager : MonoBehaviour
                 {
                     spawnArtGenerator.WeaponRoom();
                 }
-                else if (roomArtGenerators.Count == 3 && MH.currentDepth > 2)
+                else if (roomArtGenerators.Count == 3 && materialHolder.currentDepth > 2)
                 {
                     spawnArtGenerator.HealthRoom();
                 }
