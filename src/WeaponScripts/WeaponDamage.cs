@@ -27,8 +27,7 @@ public class WeaponDamage : MonoBehaviour
 
     public void Run()
     {
-        GameObject _parentObject = gameObject.transform.parent.gameObject;
-        constructWeapon = _parentObject.GetComponent<ConstructWeapon>();
+        constructWeapon = gameObject.transform.parent.gameObject.GetComponent<ConstructWeapon>();
         handleMaterial = constructWeapon.handle.GetComponentInChildren<SpriteRenderer>();
         bladeMaterial = gameObject.GetComponent<SpriteRenderer>();
         bladeDamage = gameObject.GetComponent<BladeDamage>();
@@ -157,10 +156,8 @@ public class WeaponDamage : MonoBehaviour
             if (damageText != null && playerSpeedText != null)
             {
                 damageText.text = attackDamage.ToString();
-                string playerSpeed2 = Mathf.Abs(playerSpeed * 2f).ToString();
-                playerSpeedText.text = playerSpeed2;
-                string attackSpeed2 = Mathf.Abs(attackSpeed * 2f).ToString();
-                attackSpeedText.text = attackSpeed2;
+                playerSpeedText.text = Mathf.Abs(playerSpeed * 2f).ToString();
+                attackSpeedText.text = Mathf.Abs(attackSpeed * 2f).ToString();
                 changedWeaponStats = true;
             }
         }

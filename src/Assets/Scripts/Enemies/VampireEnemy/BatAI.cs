@@ -23,9 +23,9 @@ public class BatAI : MonoBehaviour
     {
         if(!returning)
         {
-            transform.position = Vector3.MoveTowards(transform.position, (Vector3)targetPosition, moveSpeed * Time.deltaTime);
+            transform.position = Vector3.MoveTowards(transform.position, targetPosition, moveSpeed * Time.deltaTime);
 
-            if(Vector3.Distance(transform.position, (Vector3)targetPosition) < 0.1f)
+            if(Vector3.Distance(transform.position, targetPosition) < 0.1f)
             {
                 returning = true;
             }
@@ -34,9 +34,9 @@ public class BatAI : MonoBehaviour
         {
             spriteRenderer.color = new Color32(188, 188, 188, 150);
             batDamage.hitbox.enabled = false;
-            transform.position = Vector3.MoveTowards(transform.position, (Vector3)startPosition, moveSpeed * Time.deltaTime);
+            transform.position = Vector3.MoveTowards(transform.position, startPosition, moveSpeed * Time.deltaTime);
 
-            if(Vector3.Distance(transform.position, (Vector3)startPosition) < 0.1f)
+            if(Vector3.Distance(transform.position, startPosition) < 0.1f)
             {
                 Destroy(gameObject);
             }
