@@ -36,20 +36,20 @@ public class EnemyHealth : MonoBehaviour
 
                 GameObject damagePopupObject = Instantiate(damagePopup, transform.position, Quaternion.identity);
                 var popupText = damagePopupObject.GetComponent<TextMeshPro>();
-                var popupPrefab = damagePopupObject.GetComponent<DamagePopup>();
+                var popup = damagePopupObject.GetComponent<DamagePopup>();
 
                 if(Random.Range(0, 10) == 0) //Critical Hit
                 {
                     popupText.color = redColor;
                     damageDealt += Mathf.Max(1f, damageDealt / 5f);
-                    popupPrefab.StartPopup(14);
+                    popup.StartPopup(14);
 
                     Knockback(knockbackForce + knockbackForce / 3);
                 }
                 else //Hit
                 {
                     popupText.color = orangeColor;
-                    popupPrefab.StartPopup(10);
+                    popup.StartPopup(10);
 
                     Knockback(knockbackForce);
                 }

@@ -81,9 +81,9 @@ public class VampireAI : MonoBehaviour
         spriteRenderer.enabled = false;
         boxCollider2D.enabled = false;
 
-        GameObject batPrefab = Instantiate(bat, transform.position, Quaternion.identity);
+        GameObject spawnedBat = Instantiate(bat, transform.position, Quaternion.identity);
 
-        while(batPrefab != null)
+        while(spawnedBat != null)
         {
             yield return null;
         }
