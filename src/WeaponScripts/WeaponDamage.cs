@@ -27,7 +27,7 @@ public class WeaponDamage : MonoBehaviour
 
     public void Run()
     {
-        constructWeapon = gameObject.transform.parent.gameObject.GetComponent<ConstructWeapon>();
+        constructWeapon = transform.parent.GetComponent<ConstructWeapon>();
         handleMaterial = constructWeapon.handle.GetComponentInChildren<SpriteRenderer>();
         bladeMaterial = gameObject.GetComponent<SpriteRenderer>();
         bladeDamage = gameObject.GetComponent<BladeDamage>();
